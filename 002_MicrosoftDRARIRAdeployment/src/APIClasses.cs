@@ -11,6 +11,10 @@ namespace Microsoft.DRARIRA.deployment
 		Aborted
 	}
 
+	public class WorkItem
+	{
+	}
+
 	public class Client
 	//Hold Information (Deployment Progress) about each computer returned from ActiveDirectory
 	//The members are used extensively throughout the whole project. 

@@ -191,6 +191,7 @@ namespace Microsoft.DRARIRA.deployment
 			// Later scan results for this child find their node through this link.
 			client.ui_object = treeNode;
 
+			client.imageIndex = SetImageIndex(client.type);
 			treeNode.ImageIndex = client.imageIndex;
 			treeNode.SelectedImageIndex = client.imageIndex;
 		}
@@ -203,7 +204,7 @@ namespace Microsoft.DRARIRA.deployment
 			{
 				// Loads one level ahead so child nodes show expand arrows. A container that came
 				// back empty is queried again each time its parent expands.
-				if (tnode.Nodes.Count == 0)
+				if (tnode.Nodes.Count == 0 && !alExceptions.Contains(((Client)tnode.Tag).type + "=" + tnode.Text))
 				{
 					// Query AD for Child OU and Computer account objects, to draw on tree.
 					ThreadPool.QueueUserWorkItem(new WaitCallback(activeDirectory.scanOneLevel), tnode.Tag);
