@@ -60,7 +60,6 @@ namespace TaskScheduler
     {
         private TaskList list;
         private string name;
-        private string password;
         public string ApplicationName, Parameters, WorkingDirectory, Comment, Creator, AccountName;
         public TaskFlags Flags;
         public bool Hidden;
@@ -78,7 +77,6 @@ namespace TaskScheduler
         public void SetAccountInformation(string accountName, string password)
         {
             AccountName = accountName;
-            this.password = password;
         }
 
         public void Save()
