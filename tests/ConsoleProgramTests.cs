@@ -75,16 +75,16 @@ public class RunSchedulerTests
 	[Fact]
 	public void Install_runs_the_setup_in_the_folder_and_ends_with_its_exit_code()
 	{
-		string folder = Programs.NewFolder();
+		string folder = Directory.CreateDirectory(Path.Combine(Programs.NewFolder(), "work folder")).FullName;
 		string setup = Path.Combine(folder, "clientsetup.exe");
-		File.WriteAllText(setup, "#!/bin/sh\nsleep 2\necho \"$(pwd) $*\" > ran.txt\nexit 5\n");
+		File.WriteAllText(setup, "#!/bin/sh\nsleep 2\nprintf '%s|' \"$(pwd)\" \"$@\" > ran.txt\nexit 5\n");
 		Process.Start("chmod", "+x \"" + setup + "\"").WaitForExit();
 		string output;
-		Assert.Equal(5, Programs.Run("RunScheduler.exe", folder + " x MS1 CG1 user1 secret1", null, out output));
-		Assert.Equal(folder + " /MS MS1 /CG CG1 /L " + folder, File.ReadAllText(Path.Combine(folder, "ran.txt")).Trim());
+		Assert.Equal(5, Programs.Run("RunScheduler.exe", "\"" + folder + "\" x MS1 CG1 user1 secret1", null, out output));
+		Assert.Equal(folder + "|/MS|MS1|/CG|CG1|/L|" + folder + "|", File.ReadAllText(Path.Combine(folder, "ran.txt")));
 		string log = File.ReadAllText(Path.Combine(folder, "LogScheduler.txt"));
 		Assert.Contains("args=" + folder + " x MS1 CG1 user1 ****", log);
-		Assert.Contains("t2.Parameters=/MS MS1 /CG CG1 /L " + folder, log);
+		Assert.Contains("t2.Parameters=/MS MS1 /CG CG1 /L \"" + folder + "\"", log);
 		Assert.Contains("still alive", log);
 		Assert.Contains("t2.ExitCode=5", log);
 		Assert.DoesNotContain("secret1", log);

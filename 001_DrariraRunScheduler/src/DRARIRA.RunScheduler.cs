@@ -40,7 +40,7 @@ namespace Drarira.RunScheduler
                     logged[5] = "****";
                 }
                 log.WriteLine("args=" + joinArray(logged, " ", 10));
-                t2.Parameters = "/MS "+ args[2] +" /CG "+ args[3] +" /L "+ args[0];
+                t2.Parameters = "/MS "+ args[2] +" /CG "+ args[3] +" /L \""+ args[0] +"\"";
                 log.WriteLine("t2.Parameters=" + t2.Parameters);
                 t2.Priority = ProcessPriorityClass.High;
                 t2.WorkingDirectory = args[0];
@@ -50,7 +50,7 @@ namespace Drarira.RunScheduler
                 t2.Run();
                 log.WriteLine("t2.ExitCode=" + t2.ExitCode.ToString());
                 int i;
-                for (i = 0; i < 5000; i++)
+                for (i = 0; i < t2.MaxRunTime.TotalSeconds; i++)
                 {
                     // if the task cannot be found anymore, it's done.
                     try

@@ -202,10 +202,11 @@ namespace Microsoft.DRARIRA.deployment
 		{
 			foreach (TreeNode tnode in e.Node.Nodes)
 			{
-				// Loads one level ahead so child nodes show expand arrows. A container that came
-				// back empty is queried again each time its parent expands.
-				if (tnode.Nodes.Count == 0 && !alExceptions.Contains(((Client)tnode.Tag).type + "=" + tnode.Text))
+				// Loads one level ahead so child nodes show expand arrows. Each container is queried
+				// once: its children list, set here, marks the scan as queued.
+				if (((Client)tnode.Tag).children == null && !alExceptions.Contains(((Client)tnode.Tag).type + "=" + tnode.Text))
 				{
+					((Client)tnode.Tag).children = new ArrayList();
 					// Query AD for Child OU and Computer account objects, to draw on tree.
 					ThreadPool.QueueUserWorkItem(new WaitCallback(activeDirectory.scanOneLevel), tnode.Tag);
 				}
@@ -222,10 +223,14 @@ namespace Microsoft.DRARIRA.deployment
 		private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
 			// Enables the Next or OK button on the wizard depending on whether we've selected a computers container.
 		{
-			// The root has no Tag until its scan is drawn. This never turns Next off again.
+			// The root has no Tag until its scan is drawn. A node whose scan failed turns Next off.
 			if (this.treeView.SelectedNode.Tag != null && ((Client)this.treeView.SelectedNode.Tag).exception==null)
 			{
 				((Wizard_Form)this.ParentForm).button_next.Enabled =true;
+			}
+			else
+			{
+				((Wizard_Form)this.ParentForm).button_next.Enabled =false;
 			}
 		}
 
@@ -255,7 +260,7 @@ namespace Microsoft.DRARIRA.deployment
 			((Wizard_Form)this.ParentForm).label_title.Text = "Import Computers";
 			((Wizard_Form)this.ParentForm).label_subtitle.Text = "";
 			((Wizard_Form)this.ParentForm).button_back.Enabled = true;
-			((Wizard_Form)this.ParentForm).button_next.Enabled = this.treeView.SelectedNode == null ? false : true;
+			((Wizard_Form)this.ParentForm).button_next.Enabled = this.treeView.SelectedNode != null && this.treeView.SelectedNode.Tag != null && ((Client)this.treeView.SelectedNode.Tag).exception == null;
 			((Wizard_Form)this.ParentForm).button_next.Text = "Finish";
 		}
 		

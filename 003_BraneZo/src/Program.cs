@@ -46,6 +46,11 @@ namespace BraneZo
 				//Write it back.
 				RegistryKey rk2 = Registry.LocalMachine.OpenSubKey(@"software\Microsoft\Microsoft Forefront", true);
 				rk2.SetValue("avsignatureapplied-displayable", prettyPrintDt);
+				rk2.Close();
+			}
+			if (rk != null)
+			{
+				rk.Close();
 			}
 
 		}
