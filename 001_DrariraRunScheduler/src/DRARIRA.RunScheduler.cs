@@ -49,8 +49,7 @@ namespace Drarira.RunScheduler
                 t2.Save();
                 t2.Run();
                 log.WriteLine("t2.ExitCode=" + t2.ExitCode.ToString());
-                int i;
-                for (i = 0; i < t2.MaxRunTime.TotalSeconds; i++)
+                for (int i = 0; i < t2.MaxRunTime.TotalSeconds; i++)
                 {
                     // if the task cannot be found anymore, it's done.
                     try
